@@ -1,0 +1,10 @@
+using UnityEngine;
+using Valbezo;
+
+/// <summary>
+/// Debug console target with no commands.
+/// </summary>
+public class DebugConsoleOceanRunGameCenter : MonoBehaviour
+{
+
+}
