@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using HighLevelFlow;
 
 [ComponentLiveVariable("Game.Levels")]
 public class LevelData : ScriptableObject

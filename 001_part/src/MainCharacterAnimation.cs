@@ -350,6 +350,9 @@ public class MainCharacterAnimation : MonoBehaviour
 			return;
 		}
 
+		if (_hitAnimationTimer >= 0)
+			UpdateHitAnimation(Time.deltaTime);
+		UpdateDebug();
 		UpdateTransition();
 		UpdateDeathAnimation();
 	}

@@ -55,6 +55,7 @@ public class OceanRunSoundManager : MonoBehaviour
         set
         {
             _soundEffectEnabled = value;
+            EnableSoundEffectsOnAllSounds(value);
         }
     }
 

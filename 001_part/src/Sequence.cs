@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A stretch of a level.
+/// </summary>
+public class Sequence : ScriptableObject
+{
+}

@@ -1,0 +1,10 @@
+namespace Valbezo
+{
+    /// <summary>
+    /// The parts of the user save.
+    /// </summary>
+    public enum EEnvDict
+    {
+        Gameplay
+    }
+}

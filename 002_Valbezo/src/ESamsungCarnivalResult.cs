@@ -1,0 +1,8 @@
+namespace Valbezo
+{
+    public enum ESamsungCarnivalResult
+    {
+        Success,
+        Error
+    }
+}

@@ -1,0 +1,9 @@
+namespace Valbezo
+{
+    /// <summary>
+    /// The carnival's current activity.
+    /// </summary>
+    public class SamsungCarnivalActivity
+    {
+    }
+}
