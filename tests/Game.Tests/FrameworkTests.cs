@@ -64,17 +64,15 @@ public class TextureDownloaderTests : GameTest
         File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
         List<Texture2D> textures = new List<Texture2D>();
 
-        TextureDownloader.Instance.LoadTextureFromUrl(new Uri(path).AbsoluteUri, textures.Add);
-        for (int i = 0; i < 500 && textures.Count < 1; i++)
+        foreach (string url in new[] { path, path + ".missing" })
         {
-            Thread.Sleep(10);
-            Frames(1);
-        }
-        TextureDownloader.Instance.LoadTextureFromUrl(new Uri(path + ".missing").AbsoluteUri, textures.Add);
-        for (int i = 0; i < 500 && textures.Count < 2; i++)
-        {
-            Thread.Sleep(10);
-            Frames(1);
+            int answers = textures.Count;
+            TextureDownloader.Instance.LoadTextureFromUrl(new Uri(url).AbsoluteUri, textures.Add);
+            for (int i = 0; i < 500 && textures.Count == answers; i++)
+            {
+                Thread.Sleep(10);
+                Frames(1);
+            }
         }
 
         Assert.Equal(new byte[] { 1, 2, 3 }, textures[0].bytes);
