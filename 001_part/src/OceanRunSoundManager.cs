@@ -218,12 +218,14 @@ public class OceanRunSoundManager : MonoBehaviour
 
     /// <summary>
     /// Returns finished sounds to the pool; a paused source also reports not playing and is
-    /// reclaimed.
+    /// reclaimed. A source destroyed with its target is dropped.
     /// </summary>
     private void CheckActiveSound()
     {
         _activesSound.RemoveAll(audioSrc =>
         {
+            if (audioSrc == null) return true;
+
             if (!audioSrc.isPlaying)
             {
                 audioSrc.transform.parent = transform;
@@ -286,7 +288,7 @@ public class OceanRunSoundManager : MonoBehaviour
         foreach (AudioSource source in _activesSound)
         {
             source.Stop();
-            // Disposed without reparenting, unlike CheckActiveSound.
+            source.transform.parent = transform;
             _audioSourcePool.DisposeInstance(source.gameObject);
         }
 

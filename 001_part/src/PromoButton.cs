@@ -64,7 +64,10 @@ public class PromoButton : MenuStageComponent
     public void OnPromoUpdated()
     {
         // The badge starts hidden on every refresh and is shown only if a matching promo is found.
-        NGUITools.SetActive(_promoSpriteShop.gameObject, false);
+        if (_promoSpriteShop != null)
+        {
+            NGUITools.SetActive(_promoSpriteShop.gameObject, false);
+        }
 
         if (_shopTag == "AppearsInShopMenu")
         {

@@ -50,6 +50,7 @@ namespace Valbezo {
 				// Callers must handle null for any failed download.
 				callback(null);
 			}
+			www.Dispose();
 		}
 
 

@@ -30,8 +30,15 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        public bool isPlaying => _playing && AudioSettings.dspTime < _endTime
-            && (loop || clip == null || AudioSettings.dspTime < _startTime + clip.length);
+        public bool isPlaying
+        {
+            get
+            {
+                ThrowIfDestroyed();
+                return _playing && AudioSettings.dspTime < _endTime
+                    && (loop || clip == null || AudioSettings.dspTime < _startTime + clip.length);
+            }
+        }
 
         public void Play()
         {
@@ -57,6 +64,7 @@ namespace UnityEngine
 
         public void Stop()
         {
+            ThrowIfDestroyed();
             _playing = false;
         }
     }
@@ -186,7 +194,7 @@ namespace UnityEngine
     /// <summary>
     /// Fetches a URL (http, https or file) in the background; a coroutine that yields it waits until it is done.
     /// </summary>
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         private static readonly HttpClient Client = new HttpClient();
         private readonly Task<byte[]> _download;
@@ -205,5 +213,12 @@ namespace UnityEngine
         public string error => _download.IsFaulted ? _download.Exception.GetBaseException().Message : null;
 
         public Texture2D texture => new Texture2D { bytes = _download.Result };
+
+        /// <summary>
+        /// Nothing native is held here to release.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

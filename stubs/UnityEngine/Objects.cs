@@ -8,7 +8,42 @@ namespace UnityEngine
 {
     public class Object
     {
+        internal bool Destroyed;
+
         public string name { get; set; }
+
+        /// <summary>
+        /// As in the engine, a destroyed object equals null.
+        /// </summary>
+        public static bool operator ==(Object x, Object y) => ReferenceEquals(x is null || x.Destroyed ? null : x, y is null || y.Destroyed ? null : y);
+
+        public static bool operator !=(Object x, Object y) => !(x == y);
+
+        public override bool Equals(object other) => ReferenceEquals(this, other);
+
+        public override int GetHashCode() => base.GetHashCode();
+
+        /// <summary>
+        /// Destroys a game object with its children and all their components.
+        /// </summary>
+        public static void Destroy(GameObject target)
+        {
+            target.transform.parent = null;
+            foreach (var gameObject in target.transform.SelfAndDescendants().Select(t => t.gameObject).ToArray())
+            {
+                gameObject.Destroyed = true;
+                gameObject.Components.ForEach(component => component.Destroyed = true);
+                Host.Objects.Remove(gameObject);
+            }
+        }
+
+        internal void ThrowIfDestroyed()
+        {
+            if (Destroyed)
+            {
+                throw new InvalidOperationException(GetType().Name + " '" + name + "' has been destroyed.");
+            }
+        }
 
         /// <summary>
         /// A ScriptableObject is copied; a GameObject or a Component copies its whole GameObject, fields and all,

@@ -108,6 +108,21 @@ public class OceanRunSoundManagerTests : GameTest
     }
 
     [Fact]
+    public void ADestroyedTarget_KeepsNoSoundDisposedAtExit_AndItsPlayingSoundLeavesTheActiveSounds()
+    {
+        GameObject first = new GameObject("First");
+        _manager.PlaySound(_clip, first.transform, true);
+        _manager.OnExitScene();
+        Object.Destroy(first);
+
+        GameObject second = new GameObject("Second");
+        Assert.NotNull(_manager.PlaySound(_clip, second.transform, true));
+        Object.Destroy(second);
+        Frames(1);
+        Assert.Null(Record.Exception(() => _manager.OnExitScene()));
+    }
+
+    [Fact]
     public void PauseStopsTheSoundsAndAmbiances_AndResumeRestartsThem()
     {
         _manager.StartLevel();

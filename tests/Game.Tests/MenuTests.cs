@@ -55,6 +55,15 @@ public class PromoButtonTests : GameTest
         Assert.True(_badge.activeSelf);
     }
 
+    [Fact]
+    public void WithNoBadgeSprite_EnteringTheStageStillRefreshes()
+    {
+        Shop.Instance.SetCatalogue();
+        MenuStage menu = Program.Activate(Program.AddComponent<PromoButton>(Program.Inactive("Menu")).gameObject.AddComponent<MenuStage>());
+
+        Assert.Null(Record.Exception(() => menu.EnterStage()));
+    }
+
     private MenuStage Menu(params object[] fields)
     {
         GameObject menu = Program.Inactive("Menu");
