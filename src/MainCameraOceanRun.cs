@@ -92,14 +92,14 @@ public class MainCameraOceanRun : MonoBehaviour
 		// Height above _beginFollowHeight only; below it the camera holds its base height.
 		// Example: runner at 5 with defaults 3.6 and 1.3 gives 1.4 over, Y = 1.4 * 1.3 + 5.5 =
 		// 7.32, and 2.8 degrees of extra pitch.
-		var xCompensation = Mathf.Max(characterPosition.y - _beginFollowHeight, 0f);
-		var newYPos = xCompensation * _followYAxisRatio + basePosition.y;
+		var yCompensation = Mathf.Max(characterPosition.y - _beginFollowHeight, 0f);
+		var newYPos = yCompensation * _followYAxisRatio + basePosition.y;
 
 		newPosition.y = Mathf.SmoothDamp(transform.position.y, newYPos, ref _currentYVelocity, _followYAxisSmoothTime) ;
 	
 		transform.position = newPosition;
 		// The camera pitches further down as the runner climbs, keeping the runner in frame.
-		transform.rotation = BaseCameraRotation * Quaternion.Euler(_pitchAtFollowHeightRatio * xCompensation, 0, 0);
+		transform.rotation = BaseCameraRotation * Quaternion.Euler(_pitchAtFollowHeightRatio * yCompensation, 0, 0);
 		
 		camera.fieldOfView = this.FieldOfView;
 	}

@@ -296,7 +296,7 @@ public class OceanRunSoundManager : MonoBehaviour
     }
     #endregion
 
-    #region Unité Methods
+    #region Unity Methods
     void Awake()
     {
         _instance = this;
