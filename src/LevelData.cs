@@ -73,7 +73,7 @@ public class LevelData : ScriptableObject
 				// Instantiate all sequences
 				for (var i = 0; i < _sequenceList.Count; i++)
 				{
-					var sequenceInstance = Instantiate(_sequenceList[i]) as Sequence;
+					var sequenceInstance = Instantiate(_sequenceList[i]);
 					sequenceInstance.name = _sequenceList[i].name;
 					_sequenceInstanceList.Add(sequenceInstance);
 				}

@@ -120,9 +120,8 @@ public class MusicManager : MonoBehaviour
 
     private void FadeMusic(Music music, float startVolume, float aimedVolume, float duration)
     {
-        FadeMusicProcess fade = new FadeMusicProcess(music, startVolume, aimedVolume, duration);
         // A new fade replaces any running fade on the same music.
-        _fadeProcessByMusic[music] = fade;
+        _fadeProcessByMusic[music] = new FadeMusicProcess(music, startVolume, aimedVolume, duration);
     }
 
     private void UpdateFadeProcess(float deltaTime)

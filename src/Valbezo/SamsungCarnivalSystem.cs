@@ -166,7 +166,7 @@ namespace Valbezo
                 
                 if(onComplete != null)
                 {
-                    onComplete(ESamsungCarnivalResult.Error);;
+                    onComplete(ESamsungCarnivalResult.Error);
                 }
             }
         }
@@ -187,7 +187,7 @@ namespace Valbezo
                 // The activity passed here is null whenever the result is Error from this path.
                 if(onComplete != null)
                 {
-                    onComplete(ESamsungCarnivalResult.Error, null);;
+                    onComplete(ESamsungCarnivalResult.Error, null);
                 }
             }
         }
@@ -207,7 +207,7 @@ namespace Valbezo
                 
                 if(onComplete != null)
                 {
-                    onComplete(ESamsungCarnivalResult.Error);;
+                    onComplete(ESamsungCarnivalResult.Error);
                 }
             }
         }
